@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Image fill is clamped to 0..1. At 60 fps, 0.0167*200 overshoots, so the bar flickers full and
+/// empty.
+/// </summary>
+public class loadingtext : MonoBehaviour {
+	private RectTransform rectComponent;
+	private Image imageComp;
+	public float speed=200;
+	void Start () 
+	{
+		
+		rectComponent
+	  =GetComponent<RectTransform>();
+		imageComp
+			=rectComponent.GetComponent
+				<Image>();
+		imageComp.fillAmount=0;
+	}
+
+	void Update () 
+	{
+		int Y=0;
+		if(imageComp.fillAmount!=1)
+		{
+		imageComp.fillAmount+=Time.deltaTime*speed;
+		Y=(int)(imageComp.fillAmount*100);
+		}
+		else
+		{
+			imageComp.fillAmount=0;
+		}
+}
+}
