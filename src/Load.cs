@@ -34,6 +34,8 @@ public class Load : MonoBehaviour {
     private bool loading = false;
     private static string fileName1;
     private static string RemoteIP1;
+    /// Model message "url|fileName" that Start passes to loadModel; set in the inspector
+    public string ModelMessage = "http://192.168.1.101:8080/zt500_android|zt50012";
     void Awake()
     {
         text1 = GameObject.Find("Text").GetComponent<Text>();
@@ -111,7 +113,7 @@ public class Load : MonoBehaviour {
 
     void Start()
     {
-        loadModel("http://192.168.1.101:8080/zt500_android|zt50012");
+        loadModel(ModelMessage);
     }
     void OnDisable()
     {

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,6 +22,38 @@ static class World
     }
 
     public static void Seconds(float s) { Frames((int)(s * 60)); }
+
+    /// <summary>Frames paced in real time until done() holds, for work on other threads; false on time-out.</summary>
+    public static bool Until(Func<bool> done, float seconds = 10)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (!done())
+        {
+            if (DateTime.Now > end) return false;
+            PlayerLoop.RunFrame();
+            System.Threading.Thread.Sleep(2);
+        }
+        return true;
+    }
+
+    /// <summary>What act prints to standard output.</summary>
+    public static string Log(Action act)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    /// <summary>A file of the repository, found above the test's output folder.</summary>
+    public static string Repo(string path)
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs"))) dir = Path.GetDirectoryName(dir);
+        return Path.Combine(dir, path);
+    }
 
     public static GameObject Child(GameObject go, string name)
     {
