@@ -28,7 +28,7 @@ public class BreakSelect : MonoBehaviour
 	{
 		// Names are joined with a trailing slash, for example "A/C/".
 		string message=string.Empty;
-		for(int i=0;i<BreakDownIssue.Length-1;i++)
+		for(int i=0;i<BreakDownIssue.Length;i++)
 		{
 			if(BreakDownIssue[i]==true)
 			{

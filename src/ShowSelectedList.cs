@@ -42,9 +42,8 @@ public class ShowSelectedList : MonoBehaviour {
             // would carry the previous issues.
             listStr = string.Empty;//将拼接的问题字符串清零
             obj.GetComponent<Transform>().SetParent(parent.GetComponent<Transform>(), false);
-            // Every row gets the same offset (row count × row height), so all rows land at one
-            // position unless a layout component on Content arranges them.
-            obj.transform.localPosition = new Vector3(ItemLocalPos.x, ItemLocalPos.y - TransformTxt2.SelectIssueDic.Count * itemHeight, 0);
+            // Row i sits i row heights below the template's position.
+            obj.transform.localPosition = new Vector3(ItemLocalPos.x, ItemLocalPos.y - i * itemHeight, 0);
          
         }
     }

@@ -2,8 +2,7 @@ using UnityEngine;
 
 public class touchAction : MonoBehaviour {
 	/// <summary>
-	/// (-1,-1) marks "no finger down"; the check below only tests for zero, so the first move after
-	/// a lift uses -1,-1 as its previous point.
+	/// (-1,-1) marks "no finger down", so the first move after a lift only records its point.
 	/// </summary>
 	private Vector2 lastPos;
 	private float rotateSpeed = 0.3f;
@@ -25,7 +24,7 @@ public class touchAction : MonoBehaviour {
 			{
 				//获取当前手指所接触屏幕的信息类
 				Touch touch = Input.GetTouch(0);
-				if(lastPos[0]!=0&&lastPos[1]!=0)
+				if(lastPos[0]!=-1&&lastPos[1]!=-1)
 				{
 					//用当前的手指触摸到屏幕的位置，减去前一帧手指触摸到屏幕的位置，就得到了一个变化的量
 					Vector2 deltaPos = touch.position - lastPos;//野区变化的量来使得相机旋转视野

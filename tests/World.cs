@@ -23,6 +23,18 @@ static class World
 
     public static void Seconds(float s) { Frames((int)(s * 60)); }
 
+    /// <summary>A press on the screen point where the main camera sees world, released in the next frame.</summary>
+    public static void Tap(Vector3 world)
+    {
+        Transform cam = Camera.main.transform;
+        Vector3 r = Quaternion.Inverse(cam.rotation) * (world - cam.position);
+        float t = MathF.Tan(Camera.main.fieldOfView * MathF.PI / 360f);
+        Input.PressMouse(new Vector3((r.x / r.z / t * Screen.height / Screen.width + 1) / 2 * Screen.width, (r.y / r.z / t + 1) / 2 * Screen.height, 0));
+        PlayerLoop.RunFrame();
+        Input.ReleaseMouse();
+        PlayerLoop.RunFrame();
+    }
+
     /// <summary>Frames paced in real time until done() holds, for work on other threads; false on time-out.</summary>
     public static bool Until(Func<bool> done, float seconds = 10)
     {
