@@ -13,7 +13,6 @@ namespace UnityEngine
             get { return i == 0 ? x : y; }
             set { if (i == 0) x = value; else y = value; }
         }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public override string ToString() { return $"({x:0.###}, {y:0.###})"; }
     }
@@ -136,6 +135,5 @@ namespace UnityEngine
                 new System.Numerics.Quaternion(q.x, q.y, q.z, q.w));
             return new Vector3(r.X, r.Y, r.Z);
         }
-        public override string ToString() { return eulerAngles.ToString(); }
     }
 }

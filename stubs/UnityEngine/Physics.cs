@@ -14,7 +14,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     /// <summary>A box of size times the object's scale, centred on its world position.</summary>
@@ -55,8 +54,8 @@ namespace UnityEngine
             {
                 Collider c = go.GetComponent<Collider>();
                 if (c == null) continue;
-                float d = Hit(ray, go.transform.position, Vector3.Scale(c.size, go.transform.worldScale) * 0.5f);
-                if (d < best) { best = d; hitInfo = new RaycastHit { collider = c, distance = d }; }
+                float d = Hit(ray, go.transform.position, Vector3.Scale(c.size, go.transform.lossyScale) * 0.5f);
+                if (d < best) { best = d; hitInfo = new RaycastHit { collider = c }; }
             }
             return hitInfo.collider != null;
         }

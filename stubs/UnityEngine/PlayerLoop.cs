@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static GameObject pressed;
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
