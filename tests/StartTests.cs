@@ -90,12 +90,13 @@ public class StartTests
         Assert.Empty(Directory.GetFiles(Application.persistentDataPath));
         Assert.Equal(1f, GameObject.Find("loadingline").GetComponent<Image>().fillAmount);
 
-        string log = World.Log(() =>
-        {
-            Open("HttpDownLoad", "http://127.0.0.1:9/zt500_android|failed");
-            World.Until(() => false, 1);
-        });
-        Assert.Contains("download failed", log);
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Open("HttpDownLoad", "http://127.0.0.1:9/zt500_android|failed");
+        bool logged = World.Until(() => log.ToString().Contains("download failed"));
+        Console.SetOut(console);
+        Assert.True(logged);
         Assert.Equal("HttpDownLoad", SceneManager.GetActiveScene().name);
         Assert.Equal(0, PlayerPrefs.GetInt("failed"));
     }
