@@ -62,7 +62,6 @@ public static class Scenes
     /// <summary>The loading screen the app opens by name; LoadAsync loads "CarMain".</summary>
     public static void Loading()
     {
-        MainCamera();
         var load = new GameObject("LoadAsync", typeof(LoadAsync)).GetComponent<LoadAsync>();
         load.text = new GameObject("LoadText", typeof(Text)).GetComponent<Text>();
         load.LoadLineImage = new GameObject("LoadLine", typeof(Image)).GetComponent<Image>();

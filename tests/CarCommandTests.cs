@@ -100,6 +100,17 @@ public class CarCommandTests
         Assert.False(outline.constant);
     }
 
+    /// <summary>Frame by frame, on exactly in the second half of each second.</summary>
+    static void AssertBlinksForASecond(Func<bool> on)
+    {
+        for (int i = 0; i < 60; i++)
+        {
+            float t = Time.time;
+            World.Frames(1);
+            Assert.Equal(t % 1f > 0.5f, on());
+        }
+    }
+
     [Theory, MemberData(nameof(Cars))]
     public void DoorLightBlinksInTheSecondHalfOfEachSecondInTheChosenColour(Type controller)
     {
@@ -107,12 +118,7 @@ public class CarCommandTests
         GameObject light = World.Child(car, "doorLight0");
         car.SendMessage("setLightColor", "3");
         car.SendMessage("LockDoor", "01");
-        for (int i = 0; i < 60; i++)
-        {
-            float t = Time.time;
-            World.Frames(1);
-            Assert.Equal(t % 1f > 0.5f, light.activeSelf);
-        }
+        AssertBlinksForASecond(() => light.activeSelf);
         Assert.Equal(new Color(1, 0, 0), light.GetComponent<MeshRenderer>().material.color);
         Assert.Equal(new Color(1, 0, 0), light.GetComponent<Highlighter>().constantColor);
         Assert.False(World.Child(car, "doorLight1").activeSelf);
@@ -137,12 +143,7 @@ public class CarCommandTests
         GameObject car = NewCar(controller);
         Light alert = World.Child(car, "alertLight5").GetComponent<Light>();
         car.SendMessage("setAlertLight", "2");
-        for (int i = 0; i < 60; i++)
-        {
-            float t = Time.time;
-            World.Frames(1);
-            Assert.Equal(t % 1f > 0.5f, alert.enabled);
-        }
+        AssertBlinksForASecond(() => alert.enabled);
         car.SendMessage("setAlertLight", "0");
         World.Frames(40);
         Assert.False(alert.enabled);

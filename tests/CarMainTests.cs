@@ -46,7 +46,7 @@ public class CarMainTests
         GameObject car = GameObject.FindWithTag("MainCar");
         Assert.Equal("T600(Clone)", car.name);
         Assert.Equal(new Vector3(0, 9.95f, -7.8f), car.transform.position);
-        Assert.Equal(180f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(180f, car.transform.rotation.eulerAngles.y, 2);
     }
 
     [Fact]
@@ -223,10 +223,10 @@ public class CarMainTests
         ctrl.SendMessage("Up");
         Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, Camera.main.transform.rotation), 2);
         ctrl.SendMessage("Left");
-        Assert.Equal(183f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(183f, car.transform.rotation.eulerAngles.y, 2);
         ctrl.SendMessage("Right");
         ctrl.SendMessage("Right");
-        Assert.Equal(177f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(177f, car.transform.rotation.eulerAngles.y, 2);
     }
 
     [Fact]
@@ -240,12 +240,12 @@ public class CarMainTests
         World.Frames(30);
         Input.ReleaseMouse();
         World.Frames(30);
-        Assert.Equal(90f, zt.transform.eulerAngles().y, 0);
+        Assert.Equal(90f, zt.transform.rotation.eulerAngles.y, 0);
         Input.PressMouse(new Vector3(1015, 173, 0));
         World.Frames(15);
         Input.ReleaseMouse();
         World.Frames(1);
-        Assert.Equal(45f, zt.transform.eulerAngles().y, 0);
+        Assert.Equal(45f, zt.transform.rotation.eulerAngles.y, 0);
     }
 
     void Touch(float x)
@@ -260,10 +260,10 @@ public class CarMainTests
         OpenCarMain();
         Touch(100);
         Touch(110);
-        Assert.Equal(177f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(177f, car.transform.rotation.eulerAngles.y, 2);
         Touch(250);
         Touch(240);
-        Assert.Equal(180f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(180f, car.transform.rotation.eulerAngles.y, 2);
     }
 
     [Fact]
@@ -272,7 +272,7 @@ public class CarMainTests
         OpenCarMain();
         Touch(-1);
         Touch(50);
-        Assert.Equal(180f, car.transform.eulerAngles().y, 2);
+        Assert.Equal(180f, car.transform.rotation.eulerAngles.y, 2);
     }
 
     [Fact]
@@ -361,10 +361,4 @@ public class CarMainTests
         World.Frames(1);
         Assert.False(hidden.GetComponent<Image>().enabled);
     }
-}
-
-static class TransformAngles
-{
-    /// <summary>World rotation as Euler angles.</summary>
-    public static Vector3 eulerAngles(this Transform t) { return t.rotation.eulerAngles; }
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in GameObject.scene.ToList())
                 foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-                    if (!go.destroyed && go.activeInHierarchy && when(mb)) act(mb);
+                    if (go.activeInHierarchy && when(mb)) act(mb);
         }
 
         static void MouseMessages()
@@ -106,7 +106,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; set; } = 1f / 60f;
+        public static float deltaTime { get; } = 1f / 60f;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
