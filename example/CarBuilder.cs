@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Builds a car for any of the four controllers, as the car prefab in the Unity project holds it:
-/// doors, door windows, door lights, hood, sunroof, trunk, plates, bands, light materials, paints
-/// and roof alert lights. Parts the controller has no field for are left out.
+/// doors, door windows, door lights, hood, sunroof, trunk, plates, bands, light materials, body
+/// meshes with the paints and roof alert lights. Parts the controller has no field for are left out.
 /// </summary>
 public static class CarBuilder
 {
@@ -36,8 +36,8 @@ public static class CarBuilder
         Wire(ctrl, "mGreen", Paint("green", new Color(0, 1, 0)));
         Wire(ctrl, "mYellow", Paint("yellow", new Color(1, 1, 0)));
         Wire(ctrl, "mRed", Paint("red", new Color(1, 0, 0)));
-        Wire(ctrl, "mCarPaint", Paint("paint", new Color(1, 1, 1)));
-        Wire(ctrl, "mCarPaint2", Paint("paint2", new Color(0, 0, 0)));
+        Wire(ctrl, "mCarPaint", Body(car, "body", Paint("paint", new Color(1, 1, 1))));
+        Wire(ctrl, "mCarPaint2", Body(car, "body2", Paint("paint2", new Color(0, 0, 0))));
         foreach (GameObject l in light) l.GetComponent<MeshRenderer>().sharedMaterial = Paint("doorLight", new Color(0, 0, 1));
         var alert = new Light[6];
         for (int i = 0; i < alert.Length; i++) alert[i] = Part(car, "alertLight" + i, typeof(Light)).GetComponent<Light>();
@@ -51,6 +51,12 @@ public static class CarBuilder
         var go = new GameObject(name, components);
         go.transform.SetParent(parent.transform, false);
         return go;
+    }
+
+    /// <summary>A body mesh under the car that carries the paint, as the prefab's body meshes do.</summary>
+    static Material Body(GameObject car, string name, Material paint)
+    {
+        return Part(car, name, typeof(MeshRenderer)).GetComponent<MeshRenderer>().sharedMaterial = paint;
     }
 
     static Material Paint(string name, Color color)

@@ -89,6 +89,7 @@ public static class Program
         if (go.GetComponent<Image>() is Image image) Console.WriteLine($"  image: enabled={image.enabled} fill={image.fillAmount:0.###} sprite={image.sprite}");
         if (go.GetComponent<MeshRenderer>() is MeshRenderer r && r.sharedMaterial is Material m)
             Console.WriteLine($"  material: color={m.color} _BaseColor={m.GetColor("_BaseColor")} texture={m.mainTexture}");
+        if (t is RectTransform rt) Console.WriteLine($"  rect: anchors={rt.anchorMin}-{rt.anchorMax} anchoredPosition={rt.anchoredPosition} size={rt.rect.width}x{rt.rect.height}");
         if (go.GetComponent<Light>() is Light light) Console.WriteLine("  light: enabled=" + light.enabled);
         if (go.GetComponent<Highlighter>() is Highlighter h) Console.WriteLine($"  outline: constant={h.constant} color={h.constantColor}");
     }
