@@ -84,7 +84,8 @@ public static class Scenes
         row.transform.localPosition = new Vector3(0, 135, 0);
         CarBuilder.Part(row, "RowText", typeof(Text));
 
-        string[] issues = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "IssueName.txt")).Select(l => l.Split(',')[0]).ToArray();
+        var issueTable = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "IssueName.txt")));
+        string[] issues = issueTable.text.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(',')[0]).ToArray();
         var ctrl = new GameObject("Ctrl", typeof(SaveName), typeof(TransformTxt2), typeof(ShowSelectedList), typeof(JoystickCtrl));
         foreach (var part in Parts)
         {
@@ -125,7 +126,7 @@ public static class Scenes
         save.ImagePoint = markers;
         TransformTxt2 tables = ctrl.GetComponent<TransformTxt2>();
         tables.PartName = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PartName.txt")));
-        tables.IssueName = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "IssueName.txt")));
+        tables.IssueName = issueTable;
         ctrl.GetComponent<ShowSelectedList>().TextContainer = row;
 
         new GameObject("loadingtext", typeof(RectTransform), typeof(Image), typeof(loadingtext));

@@ -6,11 +6,11 @@ namespace HighlightingSystem
 {
     public class Highlighter : MonoBehaviour
     {
-        public bool seeThrough { get; private set; } = true;
         public bool constant { get; private set; }
         public Color constantColor { get; private set; }
 
-        public void SeeThroughOff() { seeThrough = false; }
+        /// <summary>Only changes how the outline is drawn, so nothing is kept.</summary>
+        public void SeeThroughOff() { }
         public void ConstantOn(Color color) { constant = true; constantColor = color; }
         public void ConstantOff() { constant = false; }
     }
