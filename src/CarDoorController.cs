@@ -176,7 +176,7 @@ public class CarDoorController : MonoBehaviour
                 {
                     // Glow takes the color of the light's current material, so setLightColor also
                     // changes the glow.
-                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().material;
+                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
                     mDoorLights[i].SetActive(true);
                     high.ConstantOn(meram.color);
                 }

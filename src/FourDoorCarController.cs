@@ -163,7 +163,7 @@ public class FourDoorCarController : MonoBehaviour
                 bool show = seconds % 1f > 0.5;
                 if (show)
                 {
-                    var material = mDoorLights[i].GetComponent<MeshRenderer>().material;
+                    var material = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
 
                     mDoorLights[i].SetActive(true);
                     _Highlighter.ConstantOn(material.color);

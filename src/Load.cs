@@ -204,9 +204,8 @@ public class Load : MonoBehaviour {
     IEnumerator LoadScene(string url)
     {
         Debug.Log("LoadScene:"+url);
-        // With the same URL and version 0, Unity returns its cached copy instead of loading the
-        // file again.
-        www = WWW.LoadFromCacheOrDownload(url, 0);
+        // Read from the file itself, not Unity's cache, so a newer download under the same name loads.
+        www = new WWW(url);
         yield return www;
         AssetBundle ab = www.assetBundle;
         // The scene can be found by name only because the bundle holding it was loaded above.

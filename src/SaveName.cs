@@ -146,7 +146,8 @@ public class SaveName : MonoBehaviour {
         }
 
         // The restore runs outside the mouse-down check, so it happens on the first Update after a
-        // close. TempObj must have been set by an earlier hit, or this throws.
+        // close. A panel opened from the list has no tapped part, so there is nothing to restore.
+        if (TempObj == null) isColorBack = false;
         if (isColorBack)
         {
             Debug.Log("get in reset color");

@@ -25,13 +25,13 @@ public class ScreenOrientation : MonoBehaviour {
             {
                 try
                 {
-                    AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     if (jc == null)
                     {
                         cover = false;
                         return;
                     }
-                    AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                    using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     if (jo == null)
                     {
                         cover = false;

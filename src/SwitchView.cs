@@ -79,18 +79,18 @@ public class SwitchView : MonoBehaviour {
                     if (Mathf.Abs(MoveX) >= Mathf.Abs(MoveY))
                     {
                         if (MoveX < 0)
-                            Camera.main.transform.Rotate(Vector3.up, 65 * Time.deltaTime);
+                            Camera.main.transform.Rotate(Vector3.up, 65 * Time.deltaTime, Space.World);
                         if (MoveX > 0)
-                            Camera.main.transform.Rotate(-Vector3.up, 65 * Time.deltaTime);
+                            Camera.main.transform.Rotate(-Vector3.up, 65 * Time.deltaTime, Space.World);
                     }
                     else
                     {
-                        // Pitch is applied in world space and yaw in local space, so looking
+                        // Pitch is applied in local space and yaw in world space, so looking
                         // around does not add roll.
                         if (MoveY < 0)
-                            Camera.main.transform.Rotate(Vector3.left, 65 * Time.deltaTime, Space.World);
+                            Camera.main.transform.Rotate(Vector3.left, 65 * Time.deltaTime, Space.Self);
                         if (MoveY > 0)
-                            Camera.main.transform.Rotate(-Vector3.left, 65 * Time.deltaTime, Space.World);
+                            Camera.main.transform.Rotate(-Vector3.left, 65 * Time.deltaTime, Space.Self);
                     }
                 }
             }

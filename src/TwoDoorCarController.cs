@@ -168,9 +168,9 @@ public class TwoDoorCarController : MonoBehaviour
                 bool show = seconds % 1f > 0.5;
                 if (show)
                 {
-                    // Reading .material gives this renderer its own material instance, so the
-                    // colour follows what setLightColor assigned.
-                    var material = mDoorLights[i].GetComponent<MeshRenderer>().material;
+                    // Reading .sharedMaterial makes no copy, and the colour follows what
+                    // setLightColor assigned.
+                    var material = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
 
                     mDoorLights[i].SetActive(true);
                     _Highlighter.ConstantOn(material.color);
@@ -472,13 +472,13 @@ public class TwoDoorCarController : MonoBehaviour
     public void setCarColor(string parameters)
     {
         print("DALTETEC car color =" + parameters);
-        // Exactly six comma-separated values set both paints; any other count applies the fixed
-        // default colours.
+        // Three or more values set the main paint; the second paint is read only when exactly six
+        // values are given and otherwise keeps its default.
         string[] colors = parameters.Split(',');
         print("DALTETEC length =" + colors.Length);
         Color iColor;
         Color iColor2;
-        if (colors.Length == 6)
+        if (colors.Length >= 3)
         {
             int red = int.Parse(colors[0]);
             // Each channel outside 0..255 is replaced by 0xdf on its own, and a non-number makes
@@ -498,17 +498,17 @@ public class TwoDoorCarController : MonoBehaviour
                 blue = 0xdf;
             }
 
-            int blackred = int.Parse(colors[3]);
+            int blackred = colors.Length == 6 ? int.Parse(colors[3]) : 0x3c;
             if (blackred < 0 || blackred > 255)
             {
                 blackred = 0xdf;
             }
-            int blackgreen = int.Parse(colors[4]);
+            int blackgreen = colors.Length == 6 ? int.Parse(colors[4]) : 0x65;
             if (blackgreen < 0 || blackgreen > 255)
             {
                 blackgreen = 0xdf;
             }
-            int blackblue = int.Parse(colors[5]);
+            int blackblue = colors.Length == 6 ? int.Parse(colors[5]) : 0x94;
             if (blackblue < 0 || blackblue > 255)
             {
                 blackblue = 0xdf;

@@ -153,7 +153,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
                 bool isSet = (time % 1) > 0.5;
                 if (isSet)
                 {
-                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().material;
+                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
                     mDoorLights[i].SetActive(true);
                     high.ConstantOn(meram.color);
                 }

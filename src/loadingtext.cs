@@ -2,13 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Image fill is clamped to 0..1. At 60 fps, 0.0167*200 overshoots, so the bar flickers full and
-/// empty.
+/// Image fill is clamped to 0..1, so speed is in fills a second; the bar starts again when full.
 /// </summary>
 public class loadingtext : MonoBehaviour {
 	private RectTransform rectComponent;
 	private Image imageComp;
-	public float speed=200;
+	public float speed=1;
 	void Start () 
 	{
 		

@@ -16,12 +16,12 @@ public class sceneLoadedNotify : MonoBehaviour
         if (cover) {
             if (Application.platform == RuntimePlatform.Android) {
                 try {
-                    var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    using var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     if (jc == null) {
                         cover = false;
                         return;
                     }
-                    var jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                    using var jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     if (jo == null) {
                         cover = false;
                         return;

@@ -133,6 +133,9 @@ public class CarCommandTests
         Color paint = ctrl.mCarPaint.GetColor("_BaseColor"), paint2 = ctrl.mCarPaint2.GetColor("_BaseColor");
         Assert.Equal(new Color(223 / 255f, 0, 0), paint);
         Assert.Equal(new Color(0, 10 / 255f, 0), paint2);
+        car.SendMessage("setCarColor", "0,0,255");
+        Assert.Equal(new Color(0, 0, 1), (Color)ctrl.mCarPaint.GetColor("_BaseColor"));
+        Assert.Equal(new Color(0x3c / 255f, 0x65 / 255f, 0x94 / 255f), (Color)ctrl.mCarPaint2.GetColor("_BaseColor"));
         car.SendMessage("setCarColor", "1,2");
         Assert.Equal(new Color(0xf6 / 255f, 0xf7 / 255f, 0xf6 / 255f), (Color)ctrl.mCarPaint.GetColor("_BaseColor"));
     }

@@ -166,6 +166,19 @@ public class CarMainTests
     }
 
     [Fact]
+    public void ChoosingAnIssueOnAPanelOpenedFromTheListWithoutATapClosesIt()
+    {
+        OpenCarMain();
+        GameObject.Find("Ctrl").SendMessage("CloseInteriorImageButton");
+        GameObject.Find("RepairList/P04").SendMessage("OnButtonClick");
+        World.Frames(1);
+        GameObject.Find("P04/I01").SendMessage("ClickGetInfo");
+        World.Frames(2);
+        Assert.False(GameObject.Find("Ctrl").GetComponent<SaveName>().isColorBack);
+        Assert.Null(GameObject.Find("RepairList"));
+    }
+
+    [Fact]
     public void ViewToggleSwapsSpritesPoseAndPanelsAndInteriorDragTurnsTheCamera()
     {
         OpenCarMain();
@@ -176,19 +189,27 @@ public class CarMainTests
         Assert.Equal(new Vector3(0, -3, 0), cam.position);
         Assert.True(GameObject.Find("QuanjinSwitchPanel") != null && GameObject.Find("TextPanel") == null && GameObject.Find("Joystick") == null);
         Quaternion before = cam.rotation;
-        Input.PressMouse(new Vector3(100, 100, 0));
-        for (int i = 0; i < 60; i++)
+        void Drag(int frames, float x, float y)
         {
-            Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = new Vector2(100 - i, 100 + i / 2) });
-            Input.SetAxis("Mouse X", -0.1f);
-            Input.SetAxis("Mouse Y", 0.05f);
+            Input.PressMouse(new Vector3(100, 100, 0));
+            for (int i = 0; i < frames; i++)
+            {
+                Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = new Vector2(100 - i, 100 + i / 2) });
+                Input.SetAxis("Mouse X", x);
+                Input.SetAxis("Mouse Y", y);
+                World.Frames(1);
+            }
+            Input.ReleaseMouse();
             World.Frames(1);
         }
-        Input.ReleaseMouse();
-        World.Frames(1);
-        // Both toggles carry a SwitchView, and each turns the camera 65°/s.
+        Drag(60, -0.1f, 0.05f);
+        // Both toggles carry a SwitchView, and each turns the camera 65°/s; neither turn rolls it.
         Assert.Equal(2 * 65f, Quaternion.Angle(before, cam.rotation), 1);
-        Assert.True((before * Vector3.up - cam.rotation * Vector3.up).magnitude < 1e-4f);
+        Assert.Equal(0f, (cam.rotation * Vector3.left).y, 4);
+        before = cam.rotation;
+        Drag(20, 0, 0.1f);
+        Assert.Equal(2 * 65f / 3, Quaternion.Angle(before, cam.rotation), 1);
+        Assert.Equal(0f, (cam.rotation * Vector3.left).y, 4);
         interior.SendMessage("OnValueChange", "false");
         Assert.Equal("Black_In", interior.GetComponent<Image>().sprite.name);
         GameObject.Find("3DView").SendMessage("OnValueChange", "true");
@@ -326,8 +347,10 @@ public class CarMainTests
         GameObject go = GameObject.Find("loadingtext");
         go.GetComponent<loadingtext>().speed = 30;
         Image image = go.GetComponent<Image>();
+        // Two frames at the default speed, one fill a second.
+        Assert.Equal(2 / 60f, image.fillAmount, 3);
         World.Frames(1);
-        Assert.Equal(0.5f, image.fillAmount, 3);
+        Assert.Equal(0.5f + 2 / 60f, image.fillAmount, 3);
         World.Frames(1);
         Assert.Equal(1f, image.fillAmount);
         World.Frames(1);

@@ -11,7 +11,7 @@ namespace UnityEngine
     }
 
     /// <summary>A Java object: a set of named methods and fields.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string className;
         internal readonly Dictionary<string, Action<object[]>> methods;
@@ -30,6 +30,9 @@ namespace UnityEngine
                 throw new AndroidJavaException("java.lang.NoSuchMethodError: no method " + methodName + " in " + className);
             m(args);
         }
+
+        /// <summary>Releases the Java reference on a device; here there is none.</summary>
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

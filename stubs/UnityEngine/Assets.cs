@@ -107,10 +107,10 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
 
         /// <summary>Reads the file of a file:// URL; its bundle is null when the file is missing.</summary>
-        public static WWW LoadFromCacheOrDownload(string url, int version)
+        public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            return new WWW { assetBundle = File.Exists(path) ? new AssetBundle { name = path, bytes = File.ReadAllBytes(path) } : null };
+            assetBundle = File.Exists(path) ? new AssetBundle { name = path, bytes = File.ReadAllBytes(path) } : null;
         }
 
         public void Dispose() { }
