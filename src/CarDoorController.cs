@@ -176,9 +176,9 @@ public class CarDoorController : MonoBehaviour
                 {
                     // Glow takes the color of the light's current material, so setLightColor also
                     // changes the glow.
-                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
+                    Material material = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
                     mDoorLights[i].SetActive(true);
-                    high.ConstantOn(meram.color);
+                    high.ConstantOn(material.color);
                 }
                 else
                 {
@@ -287,7 +287,7 @@ public class CarDoorController : MonoBehaviour
             return;
         }
 
-        mDoorsState[index] = (target == 1) ? true : false;
+        mDoorsState[index] = target == 1;
     }
 
     public void openDoorWindow(string parameters)
@@ -302,7 +302,7 @@ public class CarDoorController : MonoBehaviour
             return;
         }
 
-        mDoorWindowsState[index] = (target == 1) ? true : false;
+        mDoorWindowsState[index] = target == 1;
     }
 
     /// <summary>

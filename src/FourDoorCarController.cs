@@ -259,15 +259,15 @@ public class FourDoorCarController : MonoBehaviour
         print(parameters);//"开门id，开关"                   
         char[] charArray = parameters.ToCharArray();
         // ASCII digit minus 48; the string must hold at least two characters.
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
-        print("id=" + voicecurrentnumber + " open=" + open);
+        print("id=" + index + " open=" + open);
         // Ids outside 0..3 are ignored; open values other than 1 mean closed.
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 3)
+        if (index < 0 || index > 3)
         {
             return;
         }
-        mDoorsState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorsState[index] = open == 1;
     }
     /// <summary>
     /// 设置车窗 开关
@@ -277,15 +277,15 @@ public class FourDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门窗id，开关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " open=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 3)
+        print("id=" + index + " open=" + open);
+        if (index < 0 || index > 3)
         {
             return;
         }
-        mDoorWindowsState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorWindowsState[index] = open == 1;
     }
     /// <summary>
     /// 设置引擎盖 开关
@@ -296,11 +296,11 @@ public class FourDoorCarController : MonoBehaviour
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
         // Only the first character counts; "1" opens, anything else closes.
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mHoodState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mHoodState = open == 1;
     }
 
     /// <summary>
@@ -311,11 +311,11 @@ public class FourDoorCarController : MonoBehaviour
     {
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mTrunkState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mTrunkState = open == 1;
     }
     /// <summary>
     /// 设置天窗 开关
@@ -325,11 +325,11 @@ public class FourDoorCarController : MonoBehaviour
     {
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mTopWindowState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mTopWindowState = open == 1;
     }
 
     /// <summary>
@@ -379,17 +379,17 @@ public class FourDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门锁id，锁状态"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " open=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 3)
+        print("id=" + index + " open=" + open);
+        if (index < 0 || index > 3)
         {
             return;
         }
 
         // Locked doors get a constant red outline on the door itself.
-        var _Highlighter = mDoors[voicecurrentnumber].GetComponent<HighlightingSystem.Highlighter>();
+        var _Highlighter = mDoors[index].GetComponent<HighlightingSystem.Highlighter>();
         if (open == 1)
         {
             _Highlighter.SeeThroughOff();
@@ -419,16 +419,16 @@ public class FourDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门锁id，锁状态"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " lock=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 3)
+        print("id=" + index + " lock=" + open);
+        if (index < 0 || index > 3)
         {
             return;
         }
 
-        mDoorLightState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorLightState[index] = open == 1;
 
     }
     /// <summary>
@@ -561,8 +561,8 @@ public class FourDoorCarController : MonoBehaviour
     public void setAlertLight(string parameters)
     {
         // Any positive number turns the alert on.
-        int tag = int.Parse(parameters);
-        alert = tag > 0;
+        int result = int.Parse(parameters);
+        alert = result > 0;
     }
 
 }

@@ -242,15 +242,15 @@ public class TwoDoorCarController : MonoBehaviour
         char[] charArray = parameters.ToCharArray();
         // Subtracting 48 turns an ASCII digit into its number, e.g. "11" gives door 1, open 1. The
         // string needs at least two characters, and only a single digit per field is read.
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
-        print("id=" + voicecurrentnumber + " open=" + open);
+        print("id=" + index + " open=" + open);
         // Ids outside 0..1 are ignored; any open value other than 1 means closed.
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 1)
+        if (index < 0 || index > 1)
         {
             return;
         }
-        mDoorsState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorsState[index] = open == 1;
     }
     /// <summary>
     /// 设置车窗 开关
@@ -260,15 +260,15 @@ public class TwoDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门窗id，开关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " open=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 1)
+        print("id=" + index + " open=" + open);
+        if (index < 0 || index > 1)
         {
             return;
         }
-        mDoorWindowsState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorWindowsState[index] = open == 1;
     }
     /// <summary>
     /// 设置引擎盖 开关
@@ -279,11 +279,11 @@ public class TwoDoorCarController : MonoBehaviour
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
         // Only the first character counts; "1" opens and anything else closes.
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mHoodState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mHoodState = open == 1;
     }
 
     /// <summary>
@@ -294,11 +294,11 @@ public class TwoDoorCarController : MonoBehaviour
     {
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mTrunkState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mTrunkState = open == 1;
     }
     /// <summary>
     /// 设置天窗 开关
@@ -308,11 +308,11 @@ public class TwoDoorCarController : MonoBehaviour
     {
         print(parameters);//"开关1为开 0 为关"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int open = System.Convert.ToInt32(charArray[0]) - 48;
 
 
-        print(voicecurrentnumber);
-        mTopWindowState = voicecurrentnumber == 1 ? true : false;
+        print(open);
+        mTopWindowState = open == 1;
     }
 
     /// <summary>
@@ -364,18 +364,18 @@ public class TwoDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门锁id，锁状态"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " open=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 1)
+        print("id=" + index + " open=" + open);
+        if (index < 0 || index > 1)
         {
             return;
         }
 
         // Locked state is shown by a constant red outline on the door itself, separate from the
         // flashing door lights.
-        var _Highlighter = mDoors[voicecurrentnumber].GetComponent<HighlightingSystem.Highlighter>();
+        var _Highlighter = mDoors[index].GetComponent<HighlightingSystem.Highlighter>();
         if (open == 1)
         {
             _Highlighter.SeeThroughOff();
@@ -406,16 +406,16 @@ public class TwoDoorCarController : MonoBehaviour
     {
         print(parameters);//"开门锁id，锁状态"                   
         char[] charArray = parameters.ToCharArray();
-        int voicecurrentnumber = System.Convert.ToInt32(charArray[0]) - 48;
+        int index = System.Convert.ToInt32(charArray[0]) - 48;
         int open = System.Convert.ToInt32(charArray[1]) - 48;
 
-        print("id=" + voicecurrentnumber + " lock=" + open);
-        if (voicecurrentnumber < 0 || voicecurrentnumber > 1)
+        print("id=" + index + " lock=" + open);
+        if (index < 0 || index > 1)
         {
             return;
         }
 
-        mDoorLightState[voicecurrentnumber] = open == 1 ? true : false;
+        mDoorLightState[index] = open == 1;
 
     }
     /// <summary>
@@ -538,8 +538,8 @@ public class TwoDoorCarController : MonoBehaviour
     public void setAlertLight(string parameters)
     {
         // Any positive number turns the alert on; 0 or negative turns it off.
-        int tag = int.Parse(parameters);
-        alert = tag > 0;
+        int result = int.Parse(parameters);
+        alert = result > 0;
     }
 
 }

@@ -153,9 +153,9 @@ public class ZtCarBehaviourScript : MonoBehaviour
                 bool isSet = (time % 1) > 0.5;
                 if (isSet)
                 {
-                    Material meram = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
+                    Material material = mDoorLights[i].GetComponent<MeshRenderer>().sharedMaterial;
                     mDoorLights[i].SetActive(true);
-                    high.ConstantOn(meram.color);
+                    high.ConstantOn(material.color);
                 }
                 else
                 {
@@ -262,7 +262,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
             return;
         }
 
-        mDoorsState[index] = (target == 1) ? true : false;
+        mDoorsState[index] = target == 1;
     }
 
     public void openDoorWindow(string parameters)
@@ -277,7 +277,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
             return;
         }
 
-        mDoorWindowsState[index] = (target == 1) ? true : false;
+        mDoorWindowsState[index] = target == 1;
     }
 
     /// <summary>
