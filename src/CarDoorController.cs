@@ -48,8 +48,8 @@ public class CarDoorController : MonoBehaviour
     /// Degrees of yaw still to turn. Its sign gives the direction, and Update drains it toward
     /// zero.
     /// </summary>
-    float mCardRotateAngles = 0;
-    int mCardRotateSpeed = 10;
+    float mCarRotateAngles = 0;
+    int mCarRotateSpeed = 10;
 
     /// <summary>
     /// Window travel in local units per second. Sunroof moves at 6x this, e.g. 0.042 units/s.
@@ -92,31 +92,31 @@ public class CarDoorController : MonoBehaviour
         // units/s, step2 and carStep are degrees/s.
         float step = mMoveSpeed * Time.deltaTime;
         float step2 = mRotateSpeed * Time.deltaTime;
-        float carStep = mCardRotateSpeed * Time.deltaTime;
+        float carStep = mCarRotateSpeed * Time.deltaTime;
 
-        if (mCardRotateAngles != 0)
+        if (mCarRotateAngles != 0)
         {
             // The clamp below keeps the last frame from overshooting. With 3 degrees left and a 10
             // degrees/s rate at 0.5 s, rotate is 3, not 5.
-            float tStep = (mCardRotateAngles > 0) ? carStep : -carStep;
+            float tStep = (mCarRotateAngles > 0) ? carStep : -carStep;
             float rotate;
-            if (mCardRotateAngles >= 0)
+            if (mCarRotateAngles >= 0)
             {
-                rotate = (mCardRotateAngles - tStep > 0) ? tStep : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - rotate) > 0 ? (mCardRotateAngles - rotate) : 0;
+                rotate = (mCarRotateAngles - tStep > 0) ? tStep : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - rotate) > 0 ? (mCarRotateAngles - rotate) : 0;
             }
             else
             {
-                rotate = (mCardRotateAngles - tStep < 0) ? tStep : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - rotate) < 0 ? (mCardRotateAngles - rotate) : 0;
+                rotate = (mCarRotateAngles - tStep < 0) ? tStep : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - rotate) < 0 ? (mCarRotateAngles - rotate) : 0;
             }
 
             mCar.gameObject.transform.Rotate(new Vector3(0, rotate, 0));
 
             // Snaps float residue to zero so the rotation block stops running.
-            if (Mathf.Abs(mCardRotateAngles) < 0.001)
+            if (Mathf.Abs(mCarRotateAngles) < 0.001)
             {
-                mCardRotateAngles = 0;
+                mCarRotateAngles = 0;
             }
         }
 
@@ -344,7 +344,7 @@ public class CarDoorController : MonoBehaviour
         print(parameters);
         int key = int.Parse(parameters);
         print(key);
-        mCardRotateAngles = key;
+        mCarRotateAngles = key;
     }
     /// <summary>
     /// Multiplies the current scale, so repeated calls compound: "2" twice gives 4x. "0" collapses
@@ -402,7 +402,7 @@ public class CarDoorController : MonoBehaviour
     public void setRotateSpeed(string parameters)
     {
         int key = int.Parse(parameters);
-        mCardRotateSpeed = key;
+        mCarRotateSpeed = key;
     }
 
     /// <summary>
@@ -433,7 +433,7 @@ public class CarDoorController : MonoBehaviour
         int key = int.Parse(parameters);
         int initValue = (int)(mCar.transform.localEulerAngles.y);
        
-        mCardRotateAngles = (key - initValue) % 360;
+        mCarRotateAngles = (key - initValue) % 360;
     }
 
     /// <summary>

@@ -45,12 +45,12 @@ public class FourDoorCarController : MonoBehaviour
     Quaternion mHoodBase;
     Quaternion mTrunkBase;// 尾盖基础坐标
 
-    float mCardRotateAngles = 0;
+    float mCarRotateAngles = 0;
     bool alert;
 
 
     float mRotateSpeed = 35;//车门动画速率
-    int mCardRotateSpeed = 10;//车旋转速度
+    int mCarRotateSpeed = 10;//车旋转速度
 
     float mMoveSpeed = 0.005f;// 车窗动画速率
 
@@ -94,28 +94,28 @@ public class FourDoorCarController : MonoBehaviour
         // mMoveSpeed is tiny here because window and sunroof offsets are in small local units.
         float iMove = mMoveSpeed * Time.deltaTime;
         float iRotate = mRotateSpeed * Time.deltaTime;
-        float iCardRotateSpeed = mCardRotateSpeed * Time.deltaTime;
-        if (mCardRotateAngles != 0)
+        float iCarRotateSpeed = mCarRotateSpeed * Time.deltaTime;
+        if (mCarRotateAngles != 0)
         {
-            float temp = mCardRotateAngles > 0 ? iCardRotateSpeed : -iCardRotateSpeed;
+            float temp = mCarRotateAngles > 0 ? iCarRotateSpeed : -iCarRotateSpeed;
             float real = 0;
-            if (mCardRotateAngles >= 0)
+            if (mCarRotateAngles >= 0)
             {
                 // Clamp the last step so the remaining angle reaches zero without overshoot.
-                real = (mCardRotateAngles - temp) > 0 ? temp : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - real) > 0 ? mCardRotateAngles - real : 0;
+                real = (mCarRotateAngles - temp) > 0 ? temp : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - real) > 0 ? mCarRotateAngles - real : 0;
             }
             else
             {
-                real = (mCardRotateAngles - temp) < 0 ? temp : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - real) < 0 ? mCardRotateAngles - real : 0;
+                real = (mCarRotateAngles - temp) < 0 ? temp : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - real) < 0 ? mCarRotateAngles - real : 0;
             }
 
             mCar.gameObject.transform.Rotate(new Vector3(0, real, 0));
 
-            if (Mathf.Abs(mCardRotateAngles) < 0.001)
+            if (Mathf.Abs(mCarRotateAngles) < 0.001)
             {
-                mCardRotateAngles = 0;
+                mCarRotateAngles = 0;
             }
         }
         for (var i = 0; i <= 3; i++)
@@ -343,7 +343,7 @@ public class FourDoorCarController : MonoBehaviour
         // Sets, not adds to, the remaining turn in degrees.
         int angle = int.Parse(parameters);
         print(angle);
-        mCardRotateAngles = angle;
+        mCarRotateAngles = angle;
     }
 
     /// <summary>
@@ -408,7 +408,7 @@ public class FourDoorCarController : MonoBehaviour
     {
         // Degrees per second for pending turns; 0 freezes a pending turn.
         int speed = int.Parse(parameters);
-        mCardRotateSpeed = speed;
+        mCarRotateSpeed = speed;
     }
 
     /// <summary>
@@ -440,7 +440,7 @@ public class FourDoorCarController : MonoBehaviour
         int angle = int.Parse(parameters);
         // Target minus truncated current yaw, wrapped by % which keeps the sign.
         int center = (int)mCar.transform.localEulerAngles.y;
-        mCardRotateAngles = (angle - center) % 360;
+        mCarRotateAngles = (angle - center) % 360;
     }
 
     /// <summary>

@@ -42,13 +42,13 @@ public class TwoDoorCarController : MonoBehaviour
     Quaternion mHoodBase;
     Quaternion mTrunkBase;// 尾盖基础坐标
 
-    float mCardRotateAngles = 0;
+    float mCarRotateAngles = 0;
     bool alert;
 
 
     float mRotateSpeed = 35;//车门动画速率
 
-    int mCardRotateSpeed = 10;//车旋转速度
+    int mCarRotateSpeed = 10;//车旋转速度
 
     float mMoveSpeed = 10;// 车窗动画速率
 
@@ -88,32 +88,32 @@ public class TwoDoorCarController : MonoBehaviour
         // frame rate.
         float iMove = mMoveSpeed * Time.deltaTime;
         float iRotate = mRotateSpeed * Time.deltaTime;
-        float iCardRotateSpeed = mCardRotateSpeed * Time.deltaTime;
-        // mCardRotateAngles is the yaw still left to turn, in degrees, signed by direction; it
+        float iCarRotateSpeed = mCarRotateSpeed * Time.deltaTime;
+        // mCarRotateAngles is the yaw still left to turn, in degrees, signed by direction; it
         // counts down to zero.
-        if (mCardRotateAngles != 0)
+        if (mCarRotateAngles != 0)
         {
-            float temp = mCardRotateAngles > 0 ? iCardRotateSpeed : -iCardRotateSpeed;
+            float temp = mCarRotateAngles > 0 ? iCarRotateSpeed : -iCarRotateSpeed;
             float real = 0;
-            if (mCardRotateAngles >= 0)
+            if (mCarRotateAngles >= 0)
             {
                 // Clamp the step so the last frame never overshoots, e.g. 3 degrees left at 10/s
                 // and 0.5s per frame turns 3, not 5.
-                real = (mCardRotateAngles - temp) > 0 ? temp : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - real) > 0 ? mCardRotateAngles - real : 0;
+                real = (mCarRotateAngles - temp) > 0 ? temp : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - real) > 0 ? mCarRotateAngles - real : 0;
             }
             else
             {
-                real = (mCardRotateAngles - temp) < 0 ? temp : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - real) < 0 ? mCardRotateAngles - real : 0;
+                real = (mCarRotateAngles - temp) < 0 ? temp : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - real) < 0 ? mCarRotateAngles - real : 0;
             }
 
             mCar.gameObject.transform.Rotate(new Vector3(0, real, 0));
 
             // Snap tiny float leftovers to zero so the rotation branch stops running.
-            if (Mathf.Abs(mCardRotateAngles) < 0.001)
+            if (Mathf.Abs(mCarRotateAngles) < 0.001)
             {
-                mCardRotateAngles = 0;
+                mCarRotateAngles = 0;
             }
         }
         for (var i = 0; i <= 1; i++)
@@ -327,7 +327,7 @@ public class TwoDoorCarController : MonoBehaviour
         // to it; int.Parse throws on non-integer text.
         int angle = int.Parse(parameters);
         print(angle);
-        mCardRotateAngles = angle;
+        mCarRotateAngles = angle;
     }
 
     /// <summary>
@@ -395,7 +395,7 @@ public class TwoDoorCarController : MonoBehaviour
         // Degrees per second for rotateCar and setCarRotate; 0 freezes a pending turn and a
         // negative value moves it away from zero.
         int speed = int.Parse(parameters);
-        mCardRotateSpeed = speed;
+        mCarRotateSpeed = speed;
     }
 
     /// <summary>
@@ -428,7 +428,7 @@ public class TwoDoorCarController : MonoBehaviour
         // Target minus current yaw, both truncated to whole degrees; % keeps the sign, so 10 from
         // 350 gives -340, a turn the long way round.
         int center = (int)mCar.transform.localEulerAngles.y;
-        mCardRotateAngles = (angle - center) % 360;
+        mCarRotateAngles = (angle - center) % 360;
     }
 
     /// <summary>

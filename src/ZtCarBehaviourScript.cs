@@ -35,8 +35,8 @@ public class ZtCarBehaviourScript : MonoBehaviour
     Quaternion mTrunkBase;
     float mRotateSpeed = 35f;
 
-    float mCardRotateAngles = 0;
-    int mCardRotateSpeed = 10;
+    float mCarRotateAngles = 0;
+    int mCarRotateSpeed = 10;
 
     /// <summary>
     /// Units/s. Door windows and sunroof both move at 6x this, 0.12 units/s.
@@ -77,32 +77,32 @@ public class ZtCarBehaviourScript : MonoBehaviour
     {
         float step = mMoveSpeed * Time.deltaTime;
         float step2 = mRotateSpeed * Time.deltaTime;
-        float carStep = mCardRotateSpeed * Time.deltaTime;
+        float carStep = mCarRotateSpeed * Time.deltaTime;
 
         // Drains the pending yaw at carStep degrees/s, clamping the last step so it lands exactly
         // on zero.
-        if (mCardRotateAngles != 0)
+        if (mCarRotateAngles != 0)
         {
             // The clamp below keeps the last frame from overshooting. With 3 degrees left and a 10
             // degrees/s rate at 0.5 s, rotate is 3, not 5.
-            float tStep = (mCardRotateAngles > 0) ? carStep : -carStep;
+            float tStep = (mCarRotateAngles > 0) ? carStep : -carStep;
             float rotate;
-            if (mCardRotateAngles >= 0)
+            if (mCarRotateAngles >= 0)
             {
-                rotate = (mCardRotateAngles - tStep > 0) ? tStep : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - rotate) > 0 ? (mCardRotateAngles - rotate) : 0;
+                rotate = (mCarRotateAngles - tStep > 0) ? tStep : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - rotate) > 0 ? (mCarRotateAngles - rotate) : 0;
             }
             else
             {
-                rotate = (mCardRotateAngles - tStep < 0) ? tStep : mCardRotateAngles;
-                mCardRotateAngles = (mCardRotateAngles - rotate) < 0 ? (mCardRotateAngles - rotate) : 0;
+                rotate = (mCarRotateAngles - tStep < 0) ? tStep : mCarRotateAngles;
+                mCarRotateAngles = (mCarRotateAngles - rotate) < 0 ? (mCarRotateAngles - rotate) : 0;
             }
 
             mCar.gameObject.transform.Rotate(new Vector3(0, rotate, 0));
 
-            if (Mathf.Abs(mCardRotateAngles) < 0.001)
+            if (Mathf.Abs(mCarRotateAngles) < 0.001)
             {
-                mCardRotateAngles = 0;
+                mCarRotateAngles = 0;
             }
         }
 
@@ -318,7 +318,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
         print(parameters);
         int key = int.Parse(parameters);
         print(key);
-        mCardRotateAngles = key;
+        mCarRotateAngles = key;
     }
     /// <summary>
     /// The scale factor compounds across calls, and 0 cannot be undone.
@@ -371,7 +371,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
     public void setRotateSpeed(string parameters)
     {
         int key = int.Parse(parameters);
-        mCardRotateSpeed = key;
+        mCarRotateSpeed = key;
     }
     
     public void LockDoor(string parameters)
@@ -397,7 +397,7 @@ public class ZtCarBehaviourScript : MonoBehaviour
 
         int key = int.Parse(parameters);
         int initValue = (int)(mCar.transform.localEulerAngles.y);
-        mCardRotateAngles = (key - initValue) % 360;
+        mCarRotateAngles = (key - initValue) % 360;
     }
 
     /// <summary>
