@@ -33,7 +33,7 @@ public class Load : MonoBehaviour {
     private bool http1Finish = false;
     private bool loading = false;
     private static string fileName1;
-    private static string RemoteIP1;
+    private static string remoteUrl;
     /// Model message "url|fileName" that Start passes to loadModel; set in the inspector
     public string ModelMessage = "http://192.168.1.101:8080/zt500_android|zt50012";
     void Awake()
@@ -55,9 +55,7 @@ public class Load : MonoBehaviour {
         string[] strArr = msg.Split('|');
         if (strArr.Length==2)
         {
-            string fileName2 = strArr[0];
-            string RemoteIP2 = strArr[1];
-            startToLoad(fileName2, RemoteIP2);
+            startToLoad(strArr[0], strArr[1]);
         }
     }
 
@@ -104,10 +102,10 @@ public class Load : MonoBehaviour {
     {
         savePath = Application.persistentDataPath;
         http1 = new HttpDownLoad();
-        RemoteIP1 = url;
+        remoteUrl = url;
         fileName1 = fileName;
         Debug.Log("download:" + savePath);
-        http1.DownLoad(RemoteIP1, savePath, fileName1, http1DownLoadState, System.Threading.ThreadPriority.Highest);
+        http1.DownLoad(remoteUrl, savePath, fileName1, http1DownLoadState, System.Threading.ThreadPriority.Highest);
         loading = true;
     }
 
@@ -150,14 +148,13 @@ public class Load : MonoBehaviour {
     void LoadLevel()
     {
         isDone = true;
-        return;
     }
 
     void Update()
     {
         if (loading == true)
         {
-            if (isDone == true && http1.isDone && http1.isDone)
+            if (isDone == true && http1.isDone)
             {
                 PlayerPrefs.SetInt(fileName1, 1);
                 // Cleared before the coroutine starts so it runs only once per download.
@@ -175,7 +172,7 @@ public class Load : MonoBehaviour {
     {
         if (http1Finish==true)
         {
-            text1.text = string.Format("{0}", "正在加载场景");
+            text1.text = "正在加载场景";
             loadingline.fillAmount = 1;
             loadingcircle.fillAmount = 1;
         }

@@ -65,7 +65,7 @@ public class LoadAsync : MonoBehaviour {
 			text.text="正在加载模型资源";
 		}
 
-		LoadLineImage.fillAmount=(float)displayProgress*0.01f;  //加载进度条的当前值number
+		LoadLineImage.fillAmount=displayProgress*0.01f;  //加载进度条的当前值number
 	}
 
 	#endregion

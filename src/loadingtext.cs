@@ -10,22 +10,16 @@ public class loadingtext : MonoBehaviour {
 	public float speed=1;
 	void Start () 
 	{
-		
-		rectComponent
-	  =GetComponent<RectTransform>();
-		imageComp
-			=rectComponent.GetComponent
-				<Image>();
+		rectComponent=GetComponent<RectTransform>();
+		imageComp=rectComponent.GetComponent<Image>();
 		imageComp.fillAmount=0;
 	}
 
 	void Update () 
 	{
-		int Y=0;
 		if(imageComp.fillAmount!=1)
 		{
 		imageComp.fillAmount+=Time.deltaTime*speed;
-		Y=(int)(imageComp.fillAmount*100);
 		}
 		else
 		{
