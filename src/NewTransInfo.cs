@@ -12,9 +12,9 @@ public class NewTransInfo : MonoBehaviour
 	public void ClickGetInfo()
 	{
 		//将该配件的名称上传给安卓 
-		print(transform.gameObject.transform.parent.gameObject.name);
+		print(transform.parent.gameObject.name);
 		IsCloseList=true;
-		ConvertToJson(TransformTxt2.GetPartNameStr(transform.gameObject.transform.parent.gameObject.name),transform.gameObject.transform.parent.gameObject.name,TransformTxt2.GetIssueNameStr(this.gameObject.name),this.gameObject.name);
+		ConvertToJson(TransformTxt2.GetPartNameStr(transform.parent.gameObject.name),transform.parent.gameObject.name,TransformTxt2.GetIssueNameStr(this.gameObject.name),this.gameObject.name);
 	}
 	//通讯
 	private void ConvertToJson(string PartName,string PartCode,string IssueName,string IssueCode)

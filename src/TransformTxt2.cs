@@ -49,17 +49,17 @@ public class TransformTxt2 : MonoBehaviour {
     /// <summary>
     /// 储存所选的建议列表
     /// </summary>
-    /// <param name="str1"></param>
-    /// <param name="str2"></param>
-    public static void SetSelectIssueDic(string str1, string str2)
+    /// <param name="partCode"></param>
+    /// <param name="issueCodes"></param>
+    public static void SetSelectIssueDic(string partCode, string issueCodes)
     {
         // Removing before Add stops Add throwing on a duplicate key; the net effect is
         // replacement.
-        if (SelectIssueDic.ContainsKey(str1))//如果这个建议里已经有了
+        if (SelectIssueDic.ContainsKey(partCode))//如果这个建议里已经有了
         {
-            SelectIssueDic.Remove(str1);//删除以前的值
+            SelectIssueDic.Remove(partCode);//删除以前的值
         }
-        SelectIssueDic.Add(str1, str2);//赋值现在的值
+        SelectIssueDic.Add(partCode, issueCodes);//赋值现在的值
 
     }
     /// <summary>
